@@ -1,0 +1,8 @@
+using UnityEngine;
+
+[System.Serializable]
+public class RecipeBaseData {
+	public int id;
+	public int result;
+	public int[] components;
+}

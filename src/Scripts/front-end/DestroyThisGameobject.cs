@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class DestroyThisGameobject : MonoBehaviour
+{
+    public void DestroyThis()
+    {
+        Destroy(gameObject);
+    }
+}
