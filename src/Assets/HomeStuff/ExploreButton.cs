@@ -22,7 +22,7 @@ public class ExploreButton : MonoBehaviour
         text.text = name;
         this.sign = sign;
         this.signText = signText;
-        List<int> fogRemains = SaveManager.GetFogInfo(name);
+        List<FogSaveInfo> fogRemains = SaveManager.GetFogInfo(name);
         if (fogRemains.Count != 0)
         {
             newImage.gameObject.SetActive(false);

@@ -118,6 +118,10 @@ public class MonsterStats : MonoBehaviour
 
     public void SetMoves(int m1, int m2, int m3, int m4)
     {
+        move1 = m1;
+        move2 = m2;
+        move3 = m3;
+        move4 = m4;
     }
 
     public uint ExpNeededForLevel()

@@ -210,7 +210,7 @@ public class BattleCore : MonoBehaviour
                     MonsterBaseData temp = Database.GetMonsterBaseData(eMBD.species);
 
                     MonsterDisplayBase obj = Instantiate(prefabHolder.GetMonsterPrefab(temp.name), monsterParent).GetComponent<MonsterDisplayBase>();
-                    obj.Stats.BuildStats(eMBD.species, level);
+                    obj.Stats.BuildStats(eMBD.species, level, 0);
 
                     obj.SetPosition(enemyPositions[i]);
 

@@ -86,9 +86,7 @@ public class DataSaver : MonoBehaviour
     public static bool deleteData(string dataFileName)
     {
         bool success = false;
-        string filePath = Path.Combine(Application.persistentDataPath, "data");
-
-        filePath = Path.Combine(filePath, dataFileName + ".txt");
+        string filePath = Path.Combine(Application.persistentDataPath, dataFileName);
 
         //if the directory does not exist return a warning
         if (!Directory.Exists(Path.GetDirectoryName(filePath)))
