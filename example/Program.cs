@@ -69,16 +69,17 @@ public static class Program
         switch (words[0])
         {
             case "click":
-                Button button = Find(words[1])?.GetComponent<Button>();
-                if (button == null)
+                GameObject clicked = Find(words[1]);
+                Button button = clicked?.GetComponent<Button>();
+                if (clicked != null && button == null)
                 {
-                    Console.WriteLine("! no button " + words[1]);
+                    Console.WriteLine("! no button on " + words[1]);
                 }
-                else if (!button.interactable)
+                else if (button != null && !button.interactable)
                 {
                     Console.WriteLine("! " + words[1] + " is not interactable");
                 }
-                else
+                else if (button != null)
                 {
                     button.onClick.Invoke();
                 }
@@ -109,8 +110,10 @@ public static class Program
                 Find(words[1]).GetComponent<Toggle>().isOn = words[2] == "on";
                 break;
             case "wait":
+                // Game time runs five times faster than the clock, which still gives work on other threads time to end.
                 for (float t = float.Parse(words[1], CultureInfo.InvariantCulture); t > 0 && UnityHost.RequestedScene == null; t -= FrameSeconds)
                 {
+                    System.Threading.Thread.Sleep(10);
                     UnityHost.Frame(FrameSeconds);
                 }
                 break;

@@ -211,7 +211,9 @@ public static partial class Scenes
         GameObject button = Make(name, prefabs.transform);
         button.AddComponent<Button>();
         T script = button.AddComponent<T>();
-        Set(script, "text", Text("Label", button.transform, ""), "aura", Make("Aura", button.transform).AddComponent<RawImage>());
+        RawImage aura = Make("Aura", button.transform).AddComponent<RawImage>();
+        aura.enabled = false;
+        Set(script, "text", Text("Label", button.transform, ""), "aura", aura);
         return script;
     }
 
