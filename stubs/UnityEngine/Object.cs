@@ -218,6 +218,5 @@ namespace UnityEngine
     {
         public void Invoke(string methodName, float time) => UnityHost.AddInvoke(this, methodName, time, -1f);
         public void InvokeRepeating(string methodName, float time, float repeatRate) => UnityHost.AddInvoke(this, methodName, time, Math.Max(repeatRate, 0.00001f));
-        public void CancelInvoke() => UnityHost.CancelInvokes(this);
     }
 }

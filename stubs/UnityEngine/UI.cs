@@ -13,7 +13,6 @@ namespace UnityEngine.Events
     {
         internal List<Delegate> listeners = new List<Delegate>();
 
-        public void RemoveAllListeners() => listeners.Clear();
 
         internal UnityEventBase Clone(Func<Delegate, Delegate> remap)
         {
@@ -107,7 +106,7 @@ namespace UnityEngine.UI
             get { return m_Value; }
             set
             {
-                float clamped = Mathf.Clamp(value, m_MinValue, m_MaxValue);
+                float clamped = value < m_MinValue ? m_MinValue : value > m_MaxValue ? m_MaxValue : value;
                 if (clamped != m_Value)
                 {
                     m_Value = clamped;

@@ -75,7 +75,6 @@ namespace UnityEngine
             Now += deltaTime;
             Time.deltaTime = deltaTime;
             Time.unscaledDeltaTime = deltaTime;
-            Time.time = (float)Now;
             context.RunQueued();
             Behaviour[] snapshot = Behaviours.ToArray();
             foreach (Behaviour b in snapshot.Where(b => b is MonoBehaviour && !b.started && b.onEnableCalled && !b.destroyed))
@@ -220,7 +219,6 @@ namespace UnityEngine
         internal static void AddInvoke(MonoBehaviour target, string method, float time, float repeat) =>
             invokes.Add(new Invocation { target = target, method = method, due = Now + time, repeat = repeat });
 
-        internal static void CancelInvokes(MonoBehaviour target) => invokes.RemoveAll(i => ReferenceEquals(i.target, target));
 
         private static void RunInvokes()
         {
