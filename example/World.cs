@@ -71,6 +71,7 @@ public static partial class Scenes
         battleCore.currentMonsterDisplay = Text("CurrentMonster", canvas, "your turn").GetComponent<RectTransform>();
         battleCore.currentMonsterDisplay.gameObject.SetActive(false);
         battleCore.moveDisplay = MoveDisplay("MoveInfo", canvas);
+        battleCore.moveDisplay.gameObject.SetActive(false);
         DraggableMove[] moves = new DraggableMove[4];
         for (int i = 0; i < 4; i++)
         {
@@ -78,6 +79,7 @@ public static partial class Scenes
             moves[i].moveName = Text("MoveName", moves[i].transform, "");
             moves[i].badImage = Text("CannotPay", moves[i].transform, "not enough MP").gameObject;
             moves[i].battleCore = battleCore;
+            moves[i].gameObject.SetActive(false);
         }
         battleCore.move1 = moves[0];
         battleCore.move2 = moves[1];

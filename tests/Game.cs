@@ -52,19 +52,25 @@ public sealed class Game : IDisposable
     // Plays the starter flow: Goo, a level-2 goopler, in box slot 0.
     public string NewGame() => Run("click NewGame", "click SelectA", "type Nickname Goo", "click Confirm");
 
-    // Starts a game whose save is then edited: Goo on the team (or in the box), tutorials done unless edited back.
-    public void Start(Action<JsonNode> edit, bool onTeam = true)
+    // Starts a game whose save is then edited: Goo on the team, its box slot empty, tutorials done unless edited back.
+    public void Start(Action<JsonNode> edit)
     {
         NewGame();
         JsonNode save = Save;
-        if (onTeam)
+        save["team"][0] = save["monsters"][0].DeepClone();
+        save["monsters"][0] = save["monsters"][1].DeepClone();
+        foreach (string tutorial in new[] { "tutorial1", "tutorial2", "tutorial3" })
         {
-            save["team"][0] = save["monsters"][0].DeepClone();
-            save["monsters"][0] = save["monsters"][1].DeepClone();
+            save[tutorial] = true;
         }
-        save["tutorial1"] = save["tutorial2"] = save["tutorial3"] = true;
         edit(save);
         Save = save;
+    }
+
+    // The screens that each 'show' of a run printed, in order.
+    public static string[] Screens(string output)
+    {
+        return output.Split("> show\n").Skip(1).Select(s => s.Split("\n> ")[0]).ToArray();
     }
 
     public static JsonNode Monster(JsonNode like, string name, int species, int level, int experience = 0, params int[] moves)

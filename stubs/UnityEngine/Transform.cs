@@ -1,5 +1,4 @@
 // Stand-in for the Unity engine (UnityEngine): Transform and RectTransform (translation and Euler angles only).
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine

@@ -266,6 +266,10 @@ public class MapControl : MonoBehaviour
         {
             equipmentSlotHome.UpdateText();
         }
+        foreach (EquipmentSlotHome equipmentSlotHome in battleCore.equipmentSlotHomes)
+        {
+            equipmentSlotHome.UpdateText();
+        }
     }
 
     public void GoHome()
