@@ -22,6 +22,7 @@ public class WorldTests
         JsonNode fog = game.Save["fogSaves"][0];
         Assert.Equal("Slimy Ground", (string)fog["map_key"]);
         Assert.Equal(new[] { "1,1", "0,1", "1,0", "0,0" }.OrderBy(t => t), fog["tiles"].AsArray().Where(t => !(bool)t["hasFog"]).Select(t => t["x"] + "," + t["y"]).OrderBy(t => t));
+        Assert.Contains("Tile 1,1: image (0.5, 0.85, 0.6) at (50, -50)\n    Tile 2,1", game.Run(Explore.Append("show").ToArray()));
     }
 
     [Fact]
