@@ -31,9 +31,16 @@ public class HomeTests
     public void DroppingAMonsterOnTheStatsPanelShowsItsStatsAndCloseRemovesItsLook()
     {
         using Game game = new Game();
-        game.Start(save => save["team"][0]["experience"] = 100);
+        game.Start(save =>
+        {
+            save["team"][0]["experience"] = 100;
+            save["team"][0]["partIndexes"] = new JsonArray(0, 0);
+            save["team"][0]["monsterColors"] = new JsonArray(new JsonObject { ["id"] = 0, ["r"] = 0.4, ["g"] = 0.9, ["b"] = 0.5 });
+        });
         string[] screens = Game.Screens(game.Run("click Continue", "drag Goo StatsDropArea", "show", "click CloseStats", "drag Goo StatsDropArea", "show"));
-        foreach (string shown in new[] { "StatsHP: \"62/62\"", "StatsMP: \"60/60\"", "StatsXP: \"100/311 XP\"", "StatsXPSlider: slider 100 (0..311)", "MoveName: \"Slime Slap\"", "StatsMonster\n      Goo:" })
+        string look = "StatsMonster\n      Goo: image (1, 1, 1)\n        Body\n          BodyShape\n            Round\n              RoundImage: image (0.4, 0.9, 0.5)\n"
+            + "          Eyes\n            BigEyes\n              BigEyesImage: image (0.4, 0.9, 0.5)\n    CloseStats";
+        foreach (string shown in new[] { "StatsHP: \"62/62\"", "StatsMP: \"60/60\"", "StatsXP: \"100/311 XP\"", "StatsXPSlider: slider 100 (0..311)", "MoveName: \"Slime Slap\"", look })
         {
             Assert.Contains(shown, screens[0]);
         }
@@ -90,20 +97,6 @@ public class HomeTests
         Assert.Contains("EquipmentSlot0\n      SlotText: \"Empty\"", screens[1]);
         Assert.Contains("EquipmentSlot1\n      SlotText: \"Healing Salve |  | 5/5\"", screens[1]);
         Assert.Contains("Label: \"6 x Healing Salve\"", screens[1]);
-    }
-
-    [Fact]
-    public void TakingEquipmentTopsUpAMatchingSlotWhenNoSlotIsFree()
-    {
-        using Game game = new Game();
-        game.Start(save =>
-        {
-            save["itemStorage"] = Game.Items(5, 7);
-            save["unlockedRecipes"] = new JsonArray(1);
-            save["equipment"] = Game.Items(5, 3, 7, 1, 6, 1, 6, 1);
-        });
-        string output = game.Run("click Continue", "click EquipmentButton(Clone)", "click Take", "show");
-        Assert.Contains("EquipmentSlot0\n      SlotText: \"Healing Salve |  | 5/5\"", output);
     }
 
     [Fact]

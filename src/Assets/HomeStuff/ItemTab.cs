@@ -223,11 +223,11 @@ public class ItemTab : MonoBehaviour
 
     public void Take()
     {
-        ItemBaseData itemBase = Database.GetItemBaseData(currItemId);
-        if (!SaveManager.HasEmptyEquipmentSlot() && SaveManager.EquipmentSlotAmountSpace(currItemId, itemBase.maxStack) == 0)
+        if (!SaveManager.HasEmptyEquipmentSlot())
         {
             return;
         }
+        ItemBaseData itemBase = Database.GetItemBaseData(currItemId);
         int itemCount = SaveManager.GetItemCount(currItemId);
 
         int spaceLeft = SaveManager.EquipmentSlotAmountSpace(currItemId, itemBase.maxStack);

@@ -11,8 +11,8 @@ public class StatsDisplayAccepter : MonoBehaviour, IDropHandler
         {
             DraggableItem dItem = eventData.pointerDrag.GetComponent<DraggableItem>();
 
-            statsDisplay.Display(dItem.MonsterDisplay);
             statsDisplay.gameObject.SetActive(true);
+            statsDisplay.Display(dItem.MonsterDisplay);
             
             
         }
