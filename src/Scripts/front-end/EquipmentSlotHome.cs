@@ -67,15 +67,6 @@ public class EquipmentSlotHome : MonoBehaviour
             empty = true;
         }
 
-        if (draggable != null)
-        {
-            if (save != null)
-                draggable.DragID = save.ID;
-
-            if(requiredTag != "battle")
-                SetDraggable(true);
-        }
-
         if (!empty)
         {
 
@@ -85,6 +76,15 @@ public class EquipmentSlotHome : MonoBehaviour
             , itemBaseData.name
             , save.amount
             , itemBaseData.maxStack);
+        }
+
+        if (draggable != null)
+        {
+            if (save != null)
+                draggable.DragID = save.ID;
+
+            if(requiredTag != "battle")
+                SetDraggable(true);
         }
     }
 

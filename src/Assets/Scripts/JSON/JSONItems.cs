@@ -11,7 +11,7 @@ public class JSONItems : MonoBehaviour
 
     public void Init()
     {
-        string json = System.IO.File.ReadAllText(Application.dataPath + "/Resources/JSON/items.json");
+        string json = Resources.Load<TextAsset>("JSON/items").ToString();
         ItemsBaseData basess = JsonUtility.FromJson<ItemsBaseData>(json);
         itemBaseDatas = basess.items;
         Debug.Log("Loaded the items.");

@@ -45,7 +45,10 @@ public class MonsterSlot : MonoBehaviour, IDropHandler
         {
             DraggableItem dItem = eventData.pointerDrag.GetComponent<DraggableItem>();
 
-            PlaceMonster(dItem);
+            if (dItem != null)
+            {
+                PlaceMonster(dItem);
+            }
         }
     }
 

@@ -63,6 +63,10 @@ public class StatsDisplay : MonoBehaviour
 
     void LoadMonster(MonsterSave monsterSave)
     {
+        if (display != null)
+        {
+            Destroy(display.gameObject);
+        }
         MonsterBaseData monsterBaseData = Database.GetMonsterBaseData(monsterSave.speciesID);
         GameObject monsterObj = Instantiate(prefabHolder.GetMonsterPrefab(monsterBaseData.name), monsterLocation);
         display = monsterObj.GetComponent<MonsterDisplayBase>();

@@ -55,11 +55,11 @@ public class DataSaver : MonoBehaviour
 
 
     //When loading data we need to know what data we are loading and from where.
-    public static T  loadData<T>(string dataFileName)
+    public static T  loadData<T>(string dataFileName, string extension = "txt")
     {
 
         //again lets get the path of the file we will be working with
-        string filePath = Path.Combine(Application.persistentDataPath, dataFileName + ".txt");
+        string filePath = Path.Combine(Application.persistentDataPath, dataFileName + "." + extension);
 
         //Next we will do a return check, if the directory does not exist return a warning
         if ( !Directory.Exists(Path.GetDirectoryName(filePath)))

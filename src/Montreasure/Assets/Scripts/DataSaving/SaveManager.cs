@@ -349,7 +349,7 @@ public static class SaveManager
                 saveData.equipment[i].amount += amount;
                 return;
             }
-            else if(saveData.equipment[i] == null || saveData.equipment[i].ID == 0 || saveData.equipment[i].amount==0)
+            else if((saveData.equipment[i] == null || saveData.equipment[i].ID == 0 || saveData.equipment[i].amount==0) && EquipmentSlotAmountSpace(itemID, maxStack) < amount)
             {
                 //At this point, we know that we haven't been able to find a slot with already the item in there,
                 //or we have but it can't take our amount
