@@ -12,8 +12,8 @@ public class JSONItems : MonoBehaviour
     public void Init()
     {
         string json = Resources.Load<TextAsset>("JSON/items").ToString();
-        ItemsBaseData basess = JsonUtility.FromJson<ItemsBaseData>(json);
-        itemBaseDatas = basess.items;
+        ItemsBaseData itemsBaseData = JsonUtility.FromJson<ItemsBaseData>(json);
+        itemBaseDatas = itemsBaseData.items;
         Debug.Log("Loaded the items.");
         Debug.Log("There are " + itemBaseDatas.Length.ToString() + " items");
         Initialized = true;

@@ -207,9 +207,9 @@ public class BattleCore : MonoBehaviour
                 {
                     uint level = (uint)(UnityEngine.Random.Range(eMBD.levelMin, eMBD.levelMax + 1));
 
-                    MonsterBaseData temp = Database.GetMonsterBaseData(eMBD.species);
+                    MonsterBaseData monsterBaseData = Database.GetMonsterBaseData(eMBD.species);
 
-                    MonsterDisplayBase obj = Instantiate(prefabHolder.GetMonsterPrefab(temp.name), monsterParent).GetComponent<MonsterDisplayBase>();
+                    MonsterDisplayBase obj = Instantiate(prefabHolder.GetMonsterPrefab(monsterBaseData.name), monsterParent).GetComponent<MonsterDisplayBase>();
                     obj.Stats.BuildStats(eMBD.species, level, 0);
 
                     obj.SetPosition(enemyPositions[i]);
