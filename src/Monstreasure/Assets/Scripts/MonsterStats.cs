@@ -108,12 +108,12 @@ public class MonsterStats : MonoBehaviour
 
     public static uint StatCalc(uint baseStat, uint level)
     {
-        return (uint)((7u * baseStat * level / 100u) + (level + 10u) / 4u + 10u);
+        return (7u * baseStat * level / 100u) + (level + 10u) / 4u + 10u;
     }
 
     public static uint PointCalc(uint baseStat, uint level)
     {
-        return (uint)(8u * baseStat * level / 100u + level * 3u + 50u);
+        return 8u * baseStat * level / 100u + level * 3u + 50u;
     }
 
     public void SetMoves(int m1, int m2, int m3, int m4)

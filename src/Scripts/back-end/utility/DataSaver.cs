@@ -76,7 +76,7 @@ public class DataSaver : MonoBehaviour
         }
 
         //Load and deserialize the data 
-        return (T)Convert.ChangeType( JsonUtility.FromJson<T>(File.ReadAllText(filePath)), typeof(T));
+        return JsonUtility.FromJson<T>(File.ReadAllText(filePath));
 
 
 
