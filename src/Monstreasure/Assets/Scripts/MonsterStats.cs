@@ -133,7 +133,7 @@ public class MonsterStats : MonoBehaviour
     {
 
         // Formula: floor(5/4 * (N^3) - 5/2 * (N^2) + 100 * N)
-        if(targetLevel > 100)
+        if(targetLevel > MAX_LEVEL)
         {
             return uint.MaxValue;
         }

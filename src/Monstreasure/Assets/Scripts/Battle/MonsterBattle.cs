@@ -6,7 +6,7 @@ public class MonsterBattle : MonoBehaviour, IDropHandler
 {
     //Speed 50 fills the gauge in two seconds.
     const float SPEED_SCALE = 50f;
-    const float FULL_TIMER = 2f;
+    public const float FULL_TIMER = 2f;
 
     private BattleCore battleCore;
     private bool isEnemy;

@@ -34,7 +34,7 @@ public class MonsterBattleGauges : MonoBehaviour
             XP.gameObject.SetActive(monsterBattle.ShowXP);
         }
 
-        action.value = monsterBattle.BattleTimer/2f;
+        action.value = monsterBattle.BattleTimer/MonsterBattle.FULL_TIMER;
     }
     public void SetValues(float time)
     {
